@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Net.Http;
 using System.Threading;
 using GNetworking;
 using Newtonsoft.Json.Linq;
@@ -80,6 +82,25 @@ public class NetworkingTests : IClassFixture<MatchmakingStandIn>, ILogEventSink
         Assert.Equal(2, logged.FindAll(line => line.StartsWith("[Announce Server] Can't announce game")).Count);
         Assert.Contains("[Join Server] Can't join game without name!", logged);
         Assert.Equal("[]", List());
+    }
+
+    class UnreachableRequests : HttpRequests
+    {
+        public UnreachableRequests(Logger logger) : base(logger)
+        {
+            ActiveHttpClient = new HttpClient { BaseAddress = new Uri("http://127.0.0.1:9/") };
+        }
+    }
+
+    [Fact]
+    public void AnnounceAndJoinReportAnUnreachableServer()
+    {
+        var unreachable = new UnreachableRequests(new LoggerConfiguration().WriteTo.Sink(this).CreateLogger());
+        var completed = 0;
+        AsyncContext.Run(() => unreachable.AnnounceServer("Night run", "", 4, 7777, () => completed++));
+        AsyncContext.Run(() => unreachable.JoinServer("Night run", ""));
+        Assert.Equal(2, logged.FindAll(line => line == "matchmaking Server down, unable to connect").Count);
+        Assert.Equal(0, completed);
     }
 
     public class Game

@@ -43,8 +43,9 @@ namespace GNetworking
         public override void Stop()
         {
             RequestLogger.Information("Shutting down HttpRequest system.");
-            // Only drops the reference; later calls on this instance will throw on the null
-            // client.
+            // Disposes the client and drops the reference; later calls on this instance will
+            // throw on the null client.
+            ActiveHttpClient?.Dispose();
             ActiveHttpClient = null;
         }
 
@@ -81,12 +82,11 @@ namespace GNetworking
 
             var content = new FormUrlEncodedContent(form_temp);
 
-            // The string is added to the Content-Encoding header as given; the body is
-            // form-url-encoded either way.
-            content.Headers.ContentEncoding.Add("UTF-8");
+            // The charset goes on the Content-Type header; the body is form-url-encoded either way.
+            content.Headers.ContentType.CharSet = "UTF-8";
 
             
-            RequestLogger.Debug("Encoding used: {encoding}", content.Headers.ContentEncoding);
+            RequestLogger.Debug("Encoding used: {encoding}", content.Headers.ContentType.CharSet);
 
             var response = await ActiveHttpClient.PostAsync("matchmaking/create", content);
 
@@ -114,8 +114,17 @@ namespace GNetworking
             RequestLogger.Information("[Announce Server] Announcing Server: {name}", name);
 
             // async void: exceptions from the request are not returned to the caller and
-            // OnCompleted is skipped if it throws.
-            var response = await RequestAnnounceServer(name, password, max_player, port);
+            // OnCompleted is skipped if it throws; an unreachable server is logged.
+            string response;
+            try
+            {
+                response = await RequestAnnounceServer(name, password, max_player, port);
+            }
+            catch (HttpRequestException)
+            {
+                RequestLogger.Information("matchmaking Server down, unable to connect");
+                return;
+            }
 
             RequestLogger.Debug("[Announce Server] response {r}", response);
 
@@ -133,9 +142,9 @@ namespace GNetworking
 
             var content = new FormUrlEncodedContent(form_temp);
 
-            content.Headers.ContentEncoding.Add("UTF-8");
+            content.Headers.ContentType.CharSet = "UTF-8";
 
-            RequestLogger.Debug("Encoding used: {encoding}", content.Headers.ContentEncoding);
+            RequestLogger.Debug("Encoding used: {encoding}", content.Headers.ContentType.CharSet);
 
             // Blocks on Result until the POST finishes; in a context with a single-threaded
             // synchronization context this can stall the caller.
@@ -184,9 +193,14 @@ namespace GNetworking
                 return;
             }
             
-            var response = await RequestJoinServer(name, password);
+            HttpResponseMessage response = null;
+            try
+            {
+                response = await RequestJoinServer(name, password);
+            }
+            catch (HttpRequestException) { }
            
-            if (response.IsSuccessStatusCode)
+            if (response != null && response.IsSuccessStatusCode)
             {
                 RequestLogger.Information("[Join Server] Received a response, processing!");
                 ProcessResponse(await response.Content.ReadAsStringAsync());

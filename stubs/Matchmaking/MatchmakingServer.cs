@@ -42,12 +42,13 @@ public static class MatchmakingServer
         while (true)
         {
             var context = listener.GetContext();
-            // Create and close say "Content-Encoding: UTF-8", but their bodies are plain form data.
             var form = HttpUtility.ParseQueryString(new StreamReader(context.Request.InputStream).ReadToEnd());
-            var answer = Answer(context.Request.HttpMethod + " " + context.Request.Url.AbsolutePath, form,
+            // Like an HTTP server, it refuses a body in a content coding that it can't decode.
+            var coded = context.Request.Headers["Content-Encoding"] != null;
+            var answer = coded ? null : Answer(context.Request.HttpMethod + " " + context.Request.Url.AbsolutePath, form,
                 context.Request.RemoteEndPoint.Address.ToString());
-            context.Response.StatusCode = answer == null ? 404 : 200;
-            var body = Encoding.UTF8.GetBytes(answer ?? "not found");
+            context.Response.StatusCode = coded ? 415 : answer == null ? 404 : 200;
+            var body = Encoding.UTF8.GetBytes(coded ? "unsupported content encoding" : answer ?? "not found");
             context.Response.OutputStream.Write(body);
             context.Response.Close();
         }
