@@ -51,16 +51,12 @@ namespace GNetworking
 
         private async Task<string> RequestServerList()
         {
-            var response = await ActiveHttpClient.GetStringAsync("matchmaking/list");
-
-            return response;
+            return await ActiveHttpClient.GetStringAsync("matchmaking/list");
         }
 
         public Task<string> GetServerList()
         {
-            var response = RequestServerList();
-
-            return response;
+            return RequestServerList();
         }
 
         private async Task<string> RequestAnnounceServer(string name, string password, int maxPlayers, int port)
@@ -92,9 +88,7 @@ namespace GNetworking
 
             RequestLogger.Debug("[Announce Server] DEBUG: {info}", response.ToString());
 
-            var data = await response.Content.ReadAsStringAsync();
-            
-            return data;
+            return await response.Content.ReadAsStringAsync();
         }
 
         public async void AnnounceServer(string name, string password, int max_player, int port, Generic OnCompleted = null)
@@ -152,8 +146,7 @@ namespace GNetworking
 
             if (response.IsSuccessStatusCode)
             {
-                var responseContent = response.Content;
-                var responseString = responseContent.ReadAsStringAsync().Result;
+                var responseString = response.Content.ReadAsStringAsync().Result;
                 RequestLogger.Information("[Close Server] DEBUG: {info}", responseString);
             }
 
@@ -175,9 +168,7 @@ namespace GNetworking
             }
             var content = new FormUrlEncodedContent(form_temp);
 
-            var response = await ActiveHttpClient.PostAsync("matchmaking/join", content);
-            
-            return response;
+            return await ActiveHttpClient.PostAsync("matchmaking/join", content);
         }
         
         public async void JoinServer(string name, string password)
@@ -216,8 +207,6 @@ namespace GNetworking
             // successful join.
             if (response != "match not found" && response != "incorrect Server password")
             {
-                string[] responseTypes = response.Split(':');
-
                 RequestLogger.Information("Connection successful!");
             }
             else
