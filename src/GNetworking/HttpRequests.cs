@@ -61,7 +61,7 @@ namespace GNetworking
 
         private async Task<string> RequestAnnounceServer(string name, string password, int maxPlayers, int port)
         {
-            var form_temp = new Dictionary<string, string>
+            var form = new Dictionary<string, string>
                  {
                         {"gamename", name}
                  };
@@ -71,12 +71,12 @@ namespace GNetworking
             if (password != string.Empty)
             {
                 RequestLogger.Debug("[Announce Server] Password set");
-                form_temp.Add("password", password);
+                form.Add("password", password);
             }
-            form_temp.Add("maxplayers", maxPlayers.ToString());
-            form_temp.Add("port", port.ToString());
+            form.Add("maxplayers", maxPlayers.ToString());
+            form.Add("port", port.ToString());
 
-            var content = new FormUrlEncodedContent(form_temp);
+            var content = new FormUrlEncodedContent(form);
 
             // The charset goes on the Content-Type header; the body is form-url-encoded either way.
             content.Headers.ContentType.CharSet = "UTF-8";
@@ -129,12 +129,12 @@ namespace GNetworking
 
         public void ServerClose(string name, Generic OnCompleted = null)
         {
-            var form_temp = new Dictionary<string, string>
+            var form = new Dictionary<string, string>
                 {
                     {"name",name},
                 };
 
-            var content = new FormUrlEncodedContent(form_temp);
+            var content = new FormUrlEncodedContent(form);
 
             content.Headers.ContentType.CharSet = "UTF-8";
 
@@ -158,15 +158,15 @@ namespace GNetworking
 
         private async Task<HttpResponseMessage> RequestJoinServer(string name, string password)
         {
-            var form_temp = new Dictionary<string, string>
+            var form = new Dictionary<string, string>
             {
                     {"name",name}
             };
             if(password != string.Empty)
             {
-                form_temp.Add("password", password);
+                form.Add("password", password);
             }
-            var content = new FormUrlEncodedContent(form_temp);
+            var content = new FormUrlEncodedContent(form);
 
             return await ActiveHttpClient.PostAsync("matchmaking/join", content);
         }
