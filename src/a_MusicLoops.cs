@@ -19,12 +19,12 @@ public class a_MusicLoops : MonoBehaviour {
     /// <summary>
     /// Slots 0,1,3,4,6,7 are the regular loop clips.
     /// </summary>
-    int[] indexes1 = new int[6]{0,1,3,4,6,7};
+    int[] loopIndexes = new int[6]{0,1,3,4,6,7};
     /// <summary>
     /// Slots 2, 5 and 8 hold the clips used after a puzzle is solved, so each stage array needs at
     /// least 9 clips.
     /// </summary>
-    int[] indexes2 = new int[3] { 2, 5, 8 };
+    int[] puzzleIndexes = new int[3] { 2, 5, 8 };
 
     AudioSource audioSource;
     public float vol;
@@ -163,42 +163,42 @@ public class a_MusicLoops : MonoBehaviour {
                 {
                     case 0:
                         {
-                            // Picks one of the three puzzle slots from indexes2, e.g. a roll of 1
-                            // gives slot 5.
-                            indexer = UnityEngine.Random.Range(0, indexes2.Length);
-                            indexer = indexes2[indexer];
+                            // Picks one of the three puzzle slots from puzzleIndexes, e.g. a roll of
+                            // 1 gives slot 5.
+                            indexer = UnityEngine.Random.Range(0, puzzleIndexes.Length);
+                            indexer = puzzleIndexes[indexer];
                             audioSource.clip = musicClips1[indexer];
                             audioSource.Play();
                             break;
                         }
                     case 1:
                         {
-                            indexer = UnityEngine.Random.Range(0, indexes2.Length);
-                            indexer = indexes2[indexer];
+                            indexer = UnityEngine.Random.Range(0, puzzleIndexes.Length);
+                            indexer = puzzleIndexes[indexer];
                             audioSource.clip = musicClips2[indexer];
                             audioSource.Play();
                             break;
                         }
                     case 2:
                         {
-                            indexer = UnityEngine.Random.Range(0, indexes2.Length);
-                            indexer = indexes2[indexer];
+                            indexer = UnityEngine.Random.Range(0, puzzleIndexes.Length);
+                            indexer = puzzleIndexes[indexer];
                             audioSource.clip = musicClips3[indexer];
                             audioSource.Play();
                             break;
                         }
                     case 3:
                         {
-                            indexer = UnityEngine.Random.Range(0, indexes2.Length);
-                            indexer = indexes2[indexer];
+                            indexer = UnityEngine.Random.Range(0, puzzleIndexes.Length);
+                            indexer = puzzleIndexes[indexer];
                             audioSource.clip = musicClips4[indexer];
                             audioSource.Play();
                             break;
                         }
                     case 4:
                         {
-                            indexer = UnityEngine.Random.Range(0, indexes2.Length);
-                            indexer = indexes2[indexer];
+                            indexer = UnityEngine.Random.Range(0, puzzleIndexes.Length);
+                            indexer = puzzleIndexes[indexer];
                             audioSource.clip = musicClips5[indexer];
                             audioSource.Play();
                             break;
